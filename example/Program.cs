@@ -1,76 +1,67 @@
-// The start: it does the host's part of Unity. It builds the menu and race scenes in code (Scenes, which
-// the tests reuse), plays them frame by frame through the engine stand-in with the touches and contacts of
-// a player's round, and prints what the scripts print and the state that results.
+// The start: builds the scenes in code (Scenes, which the tests reuse), plays a player's round through the
+// engine stand-in, and prints what the scripts print and the state that results.
 using UnityEngine;
 using static System.Console;
+using static Scenes;
 
-var menu = Scenes.MenuScene();
+var menu = MenuScene();
 var buttons = menu.main;
-Engine.Frame(Scenes.Step);
-Scenes.Touch(menu, buttons.GetChild(0), TouchPhase.Began);
-WriteLine("Play down: alpha " + buttons.GetChild(0).GetComponent<SpriteRenderer>().color.a);
-Scenes.Touch(menu, buttons.GetChild(0), TouchPhase.Ended);
-WriteLine("Play up: alpha " + buttons.GetChild(0).GetComponent<SpriteRenderer>().color.a + ", loading " + menu.loading.gameObject.activeSelf);
-Scenes.Play(5);
-for (var i = 1; i <= 3; i++)
+Play(Step);
+foreach (var (button, phase) in new[] { (0, TouchPhase.Began), (0, TouchPhase.Ended), (1, TouchPhase.Ended), (2, TouchPhase.Ended), (2, TouchPhase.Ended) })
 {
-	Scenes.Touch(menu, buttons.GetChild(i == 3 ? 2 : i), TouchPhase.Ended);
-	WriteLine("Touch " + i + ": pause " + AudioListener.pause + ", volume " + AudioListener.volume + ", Mute shown " + buttons.GetChild(2).gameObject.activeSelf + ", audio " + PlayerPrefs.GetInt("audio"));
+	Touch(menu, buttons.GetChild(button), phase);
+	WriteLine("Touch at " + buttons.GetChild(button).name + " " + phase + ": Play alpha " + buttons.GetChild(0).GetComponent<SpriteRenderer>().color.a + ", loading " + menu.loading.gameObject.activeSelf + ", pause " + AudioListener.pause + ", volume " + AudioListener.volume + ", Mute shown " + buttons.GetChild(2).gameObject.activeSelf + ", audio " + PlayerPrefs.GetInt("audio"));
 }
+Play(5);
 for (var answer = 1; answer >= 0; answer--)
 {
-	Scenes.Back();
+	Back();
 	WriteLine("Back: quit dialog " + menu.quit.gameObject.activeSelf);
-	Scenes.Touch(menu, menu.quit.GetChild(answer), TouchPhase.Ended);
+	Touch(menu, menu.quit.GetChild(answer), TouchPhase.Ended);
 	WriteLine(menu.quit.GetChild(answer).name + ": quit dialog " + menu.quit.gameObject.activeSelf);
 }
-menu = Scenes.MenuScene();
+menu = MenuScene();
 PlayerPrefs.SetInt("audio", 1);
-Engine.Frame(Scenes.Step);
-WriteLine("Menu started with audio 1: pause " + AudioListener.pause + ", Mute shown " + menu.main.GetChild(2).gameObject.activeSelf);
+Play(Step);
+WriteLine("Menu started with audio 1: pause " + AudioListener.pause + ", volume " + AudioListener.volume + ", Mute shown " + menu.main.GetChild(2).gameObject.activeSelf);
 
-Scenes.RaceScene("");
-var player = GameObject.Find("Player1");
-var enemy = GameObject.Find("Enemy");
-var car = GameObject.Find("AICar");
+RaceScene("");
+var (player, enemy, car) = (GameObject.Find("Player1"), GameObject.Find("Enemy"), GameObject.Find("AICar"));
 var canvas = GameObject.Find("Canvas").transform;
-string State (GameObject g) => g.name + " shown " + g.activeSelf + " at " + g.transform.position + ", health " + g.GetComponent<Damage>().health + ", takes " + g.GetComponent<Damage>().takenDamage;
-string Player () => State(player) + ", boost " + player.GetComponent<VehicleParent>().boost + ", earnings " + PlayerPrefs.GetInt("gameEarning") + ", gun camera " + GameObject.Find("UIController").GetComponent<fire>().changeCam + ", HUD " + canvas.GetChild(0).gameObject.activeSelf;
-Engine.Frame(Scenes.Step);
+void Show (string when) => WriteLine(when + ": player shown " + player.activeSelf + " at " + player.transform.position + ", health " + player.GetComponent<Damage>().health + ", boost " + player.GetComponent<VehicleParent>().boost + ", bullets " + player.GetComponent<Damage>().bullet.GetComponent<ParticleSystem>().startColor + ", earnings " + PlayerPrefs.GetInt("gameEarning") + ", gun camera " + GameObject.Find("UIController").GetComponent<fire>().changeCam + ", HUD " + canvas.GetChild(0).gameObject.activeSelf + "; enemy shown " + enemy.activeSelf + ", health " + enemy.GetComponent<Damage>().health + ", takes " + enemy.GetComponent<Damage>().takenDamage + "; blasts " + Count("blast(Clone)"));
+Play(Step);
 var view = GameObject.Find("Viewport").GetComponent<Camera>();
 WriteLine("Viewport: " + view.rect + ", orthographicSize " + view.orthographicSize);
-Scenes.Play(5.25f);
-WriteLine("5 s: enemy target " + enemy.GetComponent<EnemyAI>().target + "; " + State(enemy) + "; AI car at " + car.transform.position + " facing " + car.transform.forward);
+Play(5.25f);
+WriteLine("5 s: enemy target " + enemy.GetComponent<EnemyAI>().target + ", AI car at " + car.transform.position + " facing " + car.transform.forward);
 enemy.transform.GetChild(2).gameObject.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
-Scenes.Play(1);
-WriteLine("1 s in range: enemy bullets " + Scenes.Count("enemyBullet(Clone)"));
-Scenes.Play(14);
-WriteLine("20 s: enemy bullets " + Scenes.Count("enemyBullet(Clone)") + ", rockets " + Scenes.Count("enemyRocket(Clone)"));
+Play(15);
+WriteLine("15 s in range: enemy bullets " + Count("enemyBullet(Clone)") + ", rockets " + Count("enemyRocket(Clone)"));
 enemy.transform.GetChild(2).gameObject.SendMessage("OnTriggerExit", player.GetComponent<Collider>());
-Scenes.Play(2);
-WriteLine("2 s out of range: enemy bullets " + Scenes.Count("enemyBullet(Clone)"));
-Scenes.Hit(player, "BulletEnemy");
-Scenes.Hit(enemy, "Bullet");
-WriteLine("Hits: " + Player() + "; " + State(enemy));
+Play(2);
+WriteLine("2 s out of range: enemy bullets " + Count("enemyBullet(Clone)"));
+Hit(player, "BulletEnemy");
+Hit(enemy, "Bullet");
+Show("Bullets hit");
 foreach (var perk in new[] { "healthPerk", "bulletperk", "nitrousPerk" })
 {
 	player.SendMessage("OnTriggerEnter", GameObject.Find(perk).GetComponent<Collider>());
 }
-WriteLine("Perks: " + Player() + ", bullets " + player.GetComponent<Damage>().bullet.GetComponent<ParticleSystem>().startColor + "; " + State(enemy) + "; perks left " + GameObject.FindGameObjectsWithTag("perk").Length);
-Scenes.Play(15);
-WriteLine("15 s later: bullets " + player.GetComponent<Damage>().bullet.GetComponent<ParticleSystem>().startColor + "; " + State(enemy));
-Scenes.Hit(enemy, "Rocket");
-Engine.Frame(Scenes.Step);
-WriteLine("Enemy killed: blasts " + Scenes.Count("blast(Clone)") + "; " + Player() + "; " + State(enemy));
-Scenes.Play(3);
-WriteLine("3 s later: " + State(enemy));
+Show("Perks taken, perks left " + GameObject.FindGameObjectsWithTag("perk").Length);
+Play(15);
+Show("15 s later");
+Hit(enemy, "Rocket");
+Play(Step);
+Show("Enemy hit by a rocket");
+Play(3);
+Show("3 s later");
 for (var death = 1; death <= 2; death++)
 {
-	Scenes.Hit(player, "Rocket Enemy");
-	Engine.Frame(Scenes.Step);
-	WriteLine("Player death " + death + ": " + Player());
-	Scenes.Play(3);
-	WriteLine("3 s later: " + Player());
+	Hit(player, "Rocket Enemy");
+	Play(Step);
+	Show("Player hit by a rocket");
+	Play(3);
+	Show("3 s later");
 }
 for (var i = 0; i < 3; i++)
 {
@@ -78,19 +69,20 @@ for (var i = 0; i < 3; i++)
 }
 car.SendMessage("OnCollisionEnter", new Collision(player));
 car.SendMessage("OnCollisionEnter", new Collision(GameObject.Find("PoliceCar1")));
-Scenes.Play(1);
-WriteLine("Caught: waypoint " + AI.i + ", police drag " + GameObject.Find("PoliceCar1").GetComponent<Rigidbody>().drag + ", cond " + PlayerPrefs.GetInt("cond") + ", AI enabled " + car.GetComponent<AI>().enabled + ", level " + Application.loadedLevelName);
+Play(1);
+WriteLine("Caught: police drag " + GameObject.Find("PoliceCar1").GetComponent<Rigidbody>().drag + ", cond " + PlayerPrefs.GetInt("cond") + ", AI enabled " + car.GetComponent<AI>().enabled + ", level " + Application.loadedLevelName);
 
-Scenes.RaceScene("sudden");
-player = GameObject.Find("Player1");
-canvas = GameObject.Find("Canvas").transform;
+RaceScene("sudden");
+(player, enemy, canvas) = (GameObject.Find("Player1"), GameObject.Find("Enemy"), GameObject.Find("Canvas").transform);
 PlayerPrefs.SetInt("gameEarning", 1500);
-Engine.Frame(Scenes.Step);
-Scenes.Hit(player, "Rocket Enemy");
-Engine.Frame(Scenes.Step);
-WriteLine("Sudden death: " + Player() + ", car camera " + player.transform.GetChild(0).gameObject.activeSelf + ", HUD 11 " + canvas.GetChild(11).gameObject.activeSelf + ", text " + canvas.GetChild(13).GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text + ", TotalEarning " + PlayerPrefs.GetInt("TotalEarning"));
-Scenes.Play(3);
-WriteLine("3 s later: " + Player() + ", end panel " + canvas.GetChild(14).gameObject.activeSelf + ", canvas camera " + GameObject.Find("CanvasCamera").transform.GetChild(0).gameObject.activeSelf);
+Play(Step);
+Hit(player, "Rocket Enemy");
+Play(Step);
+Show("Sudden race, player hit by a rocket");
+WriteLine("Car camera " + player.transform.GetChild(0).gameObject.activeSelf + ", Canvas 11 " + canvas.GetChild(11).gameObject.activeSelf + ", text " + canvas.GetChild(13).GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text + ", TotalEarning " + PlayerPrefs.GetInt("TotalEarning"));
+Play(3);
+Show("3 s later");
+WriteLine("End panel " + canvas.GetChild(14).gameObject.activeSelf + ", canvas camera " + GameObject.Find("CanvasCamera").transform.GetChild(0).gameObject.activeSelf);
 
 /// <summary>The scenes the scripts expect, built in code, and the host's touches and contacts.</summary>
 public static class Scenes

@@ -1,6 +1,5 @@
-// Stand-in for the Unity 4 engine (UnityEngine, UnityEngine.UI), a host that is not rebuilt: only the
-// members the game's scripts call, plain, and a small host side (Engine) that the example and tests drive.
-// No rendering, no physics simulation, no scene files.
+// Stand-in for the Unity 4 engine (UnityEngine, UnityEngine.UI): only the members the game's scripts call,
+// plain, and a small host side (Engine) for the example and tests. No rendering, physics or scene files.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	/// <summary>The host side: the one scene, the frame loop and the log.</summary>
+	// The host side: the one scene, the frame loop and the log.
 	public static class Engine
 	{
 		public static List<GameObject> Scene = new List<GameObject>();
@@ -36,7 +35,7 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 		}
 
-		/// <summary>Start (once) and Update, then due coroutines and Invokes, then LateUpdate.</summary>
+		// Start (once) and Update, then due coroutines and Invokes, then LateUpdate.
 		public static void Frame (float deltaTime)
 		{
 			Time.time += deltaTime;
@@ -63,10 +62,10 @@ namespace UnityEngine
 
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
 		{
-			var copy = Copy(original as GameObject ?? ((Component)original).gameObject, null);
+			var copy = Copy(((Component)original).gameObject, null);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			return original is GameObject ? copy : copy.components.First(c => c.GetType() == original.GetType());
+			return copy.components.First(c => c.GetType() == original.GetType());
 		}
 
 		static GameObject Copy (GameObject from, Transform parent)
@@ -120,7 +119,7 @@ namespace UnityEngine
 
 		public T GetComponent<T> () => components.OfType<T>().FirstOrDefault();
 
-		/// <summary>Calls the method, private ones too, on each MonoBehaviour of this object that has it.</summary>
+		// Calls the method, private ones too, on each MonoBehaviour of this object that has it.
 		public void SendMessage (string method, object value)
 		{
 			foreach (var b in components.OfType<MonoBehaviour>().ToList()) b.Call(method, value);
@@ -169,7 +168,7 @@ namespace UnityEngine
 			if (gameObject.activeInHierarchy) Step(new Routine { name = name, body = body });
 		}
 
-		/// <summary>Runs the routine to its next yield; a wait ends no sooner than the next frame.</summary>
+		// Runs the routine to its next yield; a wait ends no sooner than the next frame.
 		void Step (Routine r)
 		{
 			routines.Remove(r);
@@ -179,7 +178,7 @@ namespace UnityEngine
 			routines.Add(r);
 		}
 
-		/// <summary>Due coroutines and Invokes; an inactive object's coroutines stop.</summary>
+		// Due coroutines and Invokes; an inactive object's coroutines stop.
 		internal void Tick ()
 		{
 			if (!gameObject.activeInHierarchy)
@@ -236,7 +235,7 @@ namespace UnityEngine
 		internal static float Dot (Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		internal static Vector3 Cross (Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
-		/// <summary>Turns current toward target by at most maxRadiansDelta, and its length by at most maxMagnitudeDelta.</summary>
+		// Turns current toward target by at most maxRadiansDelta, and its length by at most maxMagnitudeDelta.
 		public static Vector3 RotateTowards (Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
 		{
 			Vector3 from = current.normalized, to = target.normalized;
@@ -252,7 +251,7 @@ namespace UnityEngine
 		public static implicit operator Vector3 (Vector2 v) => new Vector3(v.x, v.y, 0);
 	}
 
-	/// <summary>Holds only the facing (the local z axis); up stays toward Vector3.up.</summary>
+	// Holds only the facing (the local z axis); up stays toward Vector3.up.
 	public record struct Quaternion(Vector3 facing)
 	{
 		public static Quaternion identity => new Quaternion(Vector3.forward);
@@ -275,7 +274,7 @@ namespace UnityEngine
 	public struct RaycastHit { public Collider collider; }
 	public static class Screen { public static int width = 800, height = 480; }
 
-	/// <summary>An orthographic camera looking along +z from its position.</summary>
+	// An orthographic camera looking along +z from its position.
 	public class Camera : Behaviour
 	{
 		public Rect rect = new Rect(0, 0, 1, 1);
@@ -299,7 +298,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		/// <summary>The nearest active BoxCollider the ray passes through.</summary>
+		// The nearest active BoxCollider the ray passes through.
 		public static bool Raycast (Ray ray, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
@@ -330,7 +329,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component { public Color startColor = new Color(1, 1, 1, 1); }
 	public class SpriteRenderer : Component { public Color color = new Color(1, 1, 1, 1); }
 
-	/// <summary>A contact, made by the host from the other object.</summary>
+	// A contact, made by the host from the other object.
 	public record Collision(GameObject gameObject)
 	{
 		public Transform transform => gameObject.transform;
@@ -340,7 +339,7 @@ namespace UnityEngine
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch { public Vector2 position; public TouchPhase phase; }
 
-	/// <summary>The touches and held keys are set by the host before a frame.</summary>
+	// The touches and held keys are set by the host before a frame.
 	public static class Input
 	{
 		public static Touch[] touches = new Touch[0];
@@ -361,7 +360,7 @@ namespace UnityEngine
 
 	public static class AudioListener { public static bool pause; public static float volume = 1; }
 
-	/// <summary>Scenes are not loaded: a loaded level is the name or index it records.</summary>
+	// Scenes are not loaded: a loaded level is the name or index it records.
 	public static class Application
 	{
 		public static string loadedLevelName = "";

@@ -1,33 +1,34 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Scenes;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class MenuTests
 {
-	readonly Menu menu = Scenes.MenuScene();
+	readonly Menu menu = MenuScene();
 	Transform Button (int index) => menu.main.GetChild(index);
 	(bool, float, bool, int) Sound () => (AudioListener.pause, AudioListener.volume, Button(2).gameObject.activeSelf, PlayerPrefs.GetInt("audio"));
 
 	[Fact]
 	public void PlayDimsWhileTouchedThenLoadsVehicleSelectionAfterTheInterstitial ()
 	{
-		Scenes.Touch(menu, Button(0), TouchPhase.Began);
+		Touch(menu, Button(0), TouchPhase.Began);
 		Assert.Equal(0.3f, Button(0).GetComponent<SpriteRenderer>().color.a);
-		Scenes.Touch(menu, Button(0), TouchPhase.Ended);
+		Touch(menu, Button(0), TouchPhase.Ended);
 		Assert.Equal(new Color(1, 1, 1, 1), Button(0).GetComponent<SpriteRenderer>().color);
 		Assert.True(menu.loading.gameObject.activeSelf);
-		Scenes.Play(4.9375f);
+		Play(4.9375f);
 		Assert.Equal("", Application.loadedLevelName);
-		Engine.Frame(Scenes.Step);
+		Play(Step);
 		Assert.Equal(new[] { "AdmobAd: interstitial requested (True)", "AdmobAd: interstitial shown", "Application.LoadLevel: VehicleSelection", "AdmobAd: interstitial requested (False)" }, Engine.Log);
 	}
 
 	[Fact]
 	public void MoreGamesOpensTheStorePage ()
 	{
-		Scenes.Touch(menu, Button(1), TouchPhase.Ended);
+		Touch(menu, Button(1), TouchPhase.Ended);
 		Assert.Equal("Application.OpenURL: https://play.google.com/store/apps/developer?id=JalbeRex", Engine.Log.Last());
 	}
 
@@ -35,55 +36,55 @@ public class MenuTests
 	public void AMutedMenuStartsMutedAndTheTwoButtonsSwitchTheSound ()
 	{
 		PlayerPrefs.SetInt("audio", 1);
-		Engine.Frame(Scenes.Step);
+		Play(Step);
 		Assert.Equal((true, 0f, false, 1), Sound());
 		// With Mute hidden, a touch at its place reaches Unmute behind it.
-		Scenes.Touch(menu, Button(2), TouchPhase.Ended);
+		Touch(menu, Button(2), TouchPhase.Ended);
 		Assert.Equal((false, 1f, true, 0), Sound());
-		Scenes.Touch(menu, Button(2), TouchPhase.Ended);
+		Touch(menu, Button(2), TouchPhase.Ended);
 		Assert.Equal((true, 0f, false, 1), Sound());
 	}
 
 	[Fact]
 	public void MuteActsOnlyWhileUnmutedAndUnmuteOnlyWhileMuted ()
 	{
-		Engine.Frame(Scenes.Step);
+		Play(Step);
 		PlayerPrefs.SetInt("audio", 1);
-		Scenes.Touch(menu, Button(2), TouchPhase.Ended);
+		Touch(menu, Button(2), TouchPhase.Ended);
 		Assert.Equal((false, 1f, true, 1), Sound());
 		PlayerPrefs.SetInt("audio", 0);
 		Button(2).gameObject.SetActive(false);
-		Scenes.Touch(menu, Button(3), TouchPhase.Ended);
+		Touch(menu, Button(3), TouchPhase.Ended);
 		Assert.Equal((false, 1f, false, 0), Sound());
 	}
 
 	[Fact]
 	public void BackShowsTheQuitDialogWhoseNoClosesItAndYesQuits ()
 	{
-		Scenes.Back();
+		Back();
 		Assert.True(menu.quit.gameObject.activeSelf);
-		Scenes.Touch(menu, menu.quit.GetChild(1), TouchPhase.Ended);
+		Touch(menu, menu.quit.GetChild(1), TouchPhase.Ended);
 		Assert.False(menu.quit.gameObject.activeSelf);
 		Assert.DoesNotContain("Application.Quit", Engine.Log);
-		Scenes.Back();
-		Scenes.Touch(menu, menu.quit.GetChild(0), TouchPhase.Ended);
+		Back();
+		Touch(menu, menu.quit.GetChild(0), TouchPhase.Ended);
 		Assert.Equal("Application.Quit", Engine.Log.Last());
 	}
 
 	[Fact]
 	public void TheViewportFollowsItsCornersUnlessOneIsMissing ()
 	{
-		Scenes.RaceScene("");
+		RaceScene("");
 		var view = GameObject.Find("Viewport");
 		var camera = view.GetComponent<Camera>();
-		Engine.Frame(Scenes.Step);
+		Play(Step);
 		Assert.Equal((new Rect(0.2f, 0.25f, 0.6f, 0.5f), 0.5f), (camera.rect, camera.orthographicSize));
 		GameObject.Find("Top Left").transform.position = new Vector3(-5, 5, 0);
-		Engine.Frame(Scenes.Step);
+		Play(Step);
 		Assert.Equal((new Rect(0.2f, 0.25f, 0.6f, 0.75f), 0.75f), (camera.rect, camera.orthographicSize));
 		view.GetComponent<UIViewport>().bottomRight = null;
 		camera.rect = new Rect(0, 0, 1, 1);
-		Engine.Frame(Scenes.Step);
+		Play(Step);
 		Assert.Equal(new Rect(0, 0, 1, 1), camera.rect);
 	}
 }
