@@ -117,6 +117,7 @@ public class RaceTests
 			Play(3);
 			Assert.Equal((new Vector3(0, 0, -50), 100f, true, true), (player.transform.position, Health(player), player.activeSelf, hud.activeSelf));
 		}
+		Assert.Null(GameObject.Find("cartrailerjoint").GetComponent<CharacterJoint>());
 	}
 
 	[Fact]
