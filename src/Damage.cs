@@ -25,7 +25,8 @@ public class Damage : UnityEngine.MonoBehaviour
 	}
 
 	/// <summary>
-	/// After five seconds an enemy takes on the player's bullet damage, replacing the default of 5.
+	/// After five seconds an enemy takes on the player's bullet damage in place of the default of 5,
+	/// keeping any bullet perk bonus already added.
 	/// </summary>
 	private System.Collections.IEnumerator dame ()
 	{
@@ -33,7 +34,7 @@ public class Damage : UnityEngine.MonoBehaviour
 		if (this.transform.tag == "Enemy")
         {
             this.tempPlayer = UnityEngine.GameObject.FindWithTag("Player");
-            this.takenDamage = this.tempPlayer.GetComponent<VehicleParent>().bulletDamge;
+            this.takenDamage += this.tempPlayer.GetComponent<VehicleParent>().bulletDamge - 5;
         }
 	}
 
@@ -163,7 +164,8 @@ public class Damage : UnityEngine.MonoBehaviour
 					// endperk removes it from the same array.
 					this.tempEnemys[i].GetComponent<Damage>().takenDamage += 5;
 				}
-				this.StartCoroutine(this.endperk());
+				// Runs on UIController, so the perk still ends if the player dies first.
+				UnityEngine.GameObject.Find("UIController").GetComponent<fire>().StartCoroutine(this.endperk());
 			}
             else if (other.collider.name == "nitrousPerk")
             {

@@ -102,6 +102,18 @@ public class RaceTests
 		Assert.Equal(15, enemy.GetComponent<Damage>().takenDamage);
 		Play(Step);
 		Assert.Equal((new Color(1, 1, 1, 1), 10f), (bullet.startColor, enemy.GetComponent<Damage>().takenDamage));
+		player.SendMessage("OnTriggerEnter", Engine.Scene.Find(g => g.name == "bulletperk").GetComponent<Collider>());
+		Hit(player, "Rocket Enemy");
+		Play(15);
+		Assert.Equal((new Color(1, 1, 1, 1), 10f), (bullet.startColor, enemy.GetComponent<Damage>().takenDamage));
+		RaceScene("");
+		var early = GameObject.Find("Enemy").GetComponent<Damage>();
+		Play(Step);
+		GameObject.Find("Player1").SendMessage("OnTriggerEnter", GameObject.Find("bulletperk").GetComponent<Collider>());
+		Play(5);
+		Assert.Equal(15, early.takenDamage);
+		Play(15);
+		Assert.Equal(10, early.takenDamage);
 	}
 
 	[Fact]
