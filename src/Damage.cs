@@ -182,7 +182,7 @@ public class Damage : UnityEngine.MonoBehaviour
 	private System.Collections.IEnumerator endperk ()
 	{
 		yield return new UnityEngine.WaitForSeconds(15);
-		this.bullet.GetComponent<UnityEngine.ParticleSystem>().startColor = new UnityEngine.Color(1, 1, 1, 1);
+		this.bullet.GetComponent<UnityEngine.ParticleSystem>().startColor = UnityEngine.Color.white;
 		for (var i = 0; i < this.tempEnemys.Length; i++)
 		{
 			this.tempEnemys[i].GetComponent<Damage>().takenDamage -= 5;

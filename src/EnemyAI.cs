@@ -54,7 +54,7 @@ public class EnemyAI : UnityEngine.MonoBehaviour
 		Transform clone;
 		clone = Instantiate(bullet, guns[0].transform.GetChild(0).GetChild(0).position, guns[0].transform.GetChild(0).GetChild(0).rotation) as Transform;
 		// Clears any spin the prefab starts with, so the projectile keeps the gun's facing.
-		clone.rigidbody.angularVelocity = new Vector3(0, 0, 0);
+		clone.rigidbody.angularVelocity = Vector3.zero;
 
         StartCoroutine("wait");
 		StartCoroutine("periodicFire");
@@ -73,7 +73,7 @@ public class EnemyAI : UnityEngine.MonoBehaviour
 				}
 				Transform clone;
 				clone = Instantiate(rocket, transform.GetChild(0).GetChild(0).position, transform.GetChild(0).GetChild(0).rotation) as Transform;
-				clone.rigidbody.angularVelocity = new Vector3(0, 0, 0);
+				clone.rigidbody.angularVelocity = Vector3.zero;
 			}
 			// Reschedules itself whether or not the target was in range.
 			Invoke("fireRocket", 20);

@@ -62,41 +62,41 @@ public class Menu : MonoBehaviour {
 				}
 				if(Input.GetTouch(Check).phase ==TouchPhase.Moved){
 					if(hit.collider.transform == main.GetChild(0)) {
-						main.GetChild(0).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						main.GetChild(0).GetComponent<SpriteRenderer>().color= Color.white;
 					}
 					if(hit.collider.transform == main.GetChild(1)) {
-						main.GetChild(1).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						main.GetChild(1).GetComponent<SpriteRenderer>().color= Color.white;
 					}
 					if(hit.collider.transform == main.GetChild(2)) {
-						main.GetChild(2).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						main.GetChild(2).GetComponent<SpriteRenderer>().color= Color.white;
 					}
 					if(hit.collider.transform == main.GetChild(3)) {
-						main.GetChild(3).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						main.GetChild(3).GetComponent<SpriteRenderer>().color= Color.white;
 					}
 					if(hit.collider.transform == quit.GetChild(0)) {
-						quit.GetChild(0).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						quit.GetChild(0).GetComponent<SpriteRenderer>().color= Color.white;
 					}
 					if(hit.collider.transform == quit.GetChild(1)) {
-						quit.GetChild(1).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						quit.GetChild(1).GetComponent<SpriteRenderer>().color= Color.white;
 					}
 				}
 
 				if(Input.GetTouch(Check).phase == TouchPhase.Ended || Input.GetTouch(Check).phase == TouchPhase.Canceled){
 					// Any hit object is undimmed on release, so a SpriteRenderer is expected on
 					// every collider the ray can reach, not only on the listed buttons.
-					hit.collider.transform.gameObject.GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+					hit.collider.transform.gameObject.GetComponent<SpriteRenderer>().color= Color.white;
 					if(hit.collider.transform == main.GetChild(0)) {
 						loading.gameObject.SetActive(true);
 						// The coroutine is started by name, so renaming waitttt breaks Play
 						// without a compile error.
 						StartCoroutine("waitttt");
-						main.GetChild(0).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						main.GetChild(0).GetComponent<SpriteRenderer>().color= Color.white;
 						
 
 					}
 					if(hit.collider.transform == main.GetChild(1)) {
 						Application.OpenURL("https://play.google.com/store/apps/developer?id=JalbeRex");
-						main.GetChild(1).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						main.GetChild(1).GetComponent<SpriteRenderer>().color= Color.white;
 					}
 					if(hit.collider.transform == main.GetChild(2)) {
 						if(PlayerPrefs.GetInt ("audio") == 0){
@@ -108,7 +108,7 @@ public class Menu : MonoBehaviour {
 							main.GetChild(2).gameObject.SetActive(false);
 						}
 						
-						main.GetChild(2).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						main.GetChild(2).GetComponent<SpriteRenderer>().color= Color.white;
 					}
 					if(hit.collider.transform == main.GetChild(3)) {
 						if(PlayerPrefs.GetInt ("audio") == 1){
@@ -120,17 +120,17 @@ public class Menu : MonoBehaviour {
 							main.GetChild(2).gameObject.SetActive(true);
 						}
 						
-						main.GetChild(3).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						main.GetChild(3).GetComponent<SpriteRenderer>().color= Color.white;
 					}
 
 
 
 					if(hit.collider.transform == quit.GetChild(0)) {
-						quit.GetChild(0).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						quit.GetChild(0).GetComponent<SpriteRenderer>().color= Color.white;
 						Application.Quit();
 					}
 					if(hit.collider.transform == quit.GetChild(1)) {
-						quit.GetChild(1).GetComponent<SpriteRenderer>().color= new Color(1f,1f,1f,1f);
+						quit.GetChild(1).GetComponent<SpriteRenderer>().color= Color.white;
 						quit.gameObject.SetActive(false);
 					}
 				}

@@ -223,6 +223,7 @@ namespace UnityEngine
 
 	public record struct Vector3(float x, float y, float z)
 	{
+		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public float magnitude => (float)Math.Sqrt(Dot(this, this));
@@ -267,6 +268,7 @@ namespace UnityEngine
 	public record struct Color(float r, float g, float b, float a)
 	{
 		public static Color red => new Color(1, 0, 0, 1);
+		public static Color white => new Color(1, 1, 1, 1);
 	}
 
 	public record struct Rect(float x, float y, float width, float height);

@@ -17,7 +17,7 @@ public class MenuTests
 		Touch(menu, Button(0), TouchPhase.Began);
 		Assert.Equal(0.3f, Button(0).GetComponent<SpriteRenderer>().color.a);
 		Touch(menu, Button(0), TouchPhase.Ended);
-		Assert.Equal(new Color(1, 1, 1, 1), Button(0).GetComponent<SpriteRenderer>().color);
+		Assert.Equal(Color.white, Button(0).GetComponent<SpriteRenderer>().color);
 		Assert.True(menu.loading.gameObject.activeSelf);
 		Play(4.9375f);
 		Assert.Equal("", Application.loadedLevelName);

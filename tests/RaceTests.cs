@@ -101,11 +101,11 @@ public class RaceTests
 		Play(14.9375f);
 		Assert.Equal(15, enemy.GetComponent<Damage>().takenDamage);
 		Play(Step);
-		Assert.Equal((new Color(1, 1, 1, 1), 10f), (bullet.startColor, enemy.GetComponent<Damage>().takenDamage));
+		Assert.Equal((Color.white, 10f), (bullet.startColor, enemy.GetComponent<Damage>().takenDamage));
 		player.SendMessage("OnTriggerEnter", Engine.Scene.Find(g => g.name == "bulletperk").GetComponent<Collider>());
 		Hit(player, "Rocket Enemy");
 		Play(15);
-		Assert.Equal((new Color(1, 1, 1, 1), 10f), (bullet.startColor, enemy.GetComponent<Damage>().takenDamage));
+		Assert.Equal((Color.white, 10f), (bullet.startColor, enemy.GetComponent<Damage>().takenDamage));
 		RaceScene("");
 		var early = GameObject.Find("Enemy").GetComponent<Damage>();
 		Play(Step);
