@@ -9,7 +9,7 @@ public class Damage : UnityEngine.MonoBehaviour
 	private UnityEngine.GameObject tempPlayer;
 	private UnityEngine.GameObject[] tempEnemys;
 	public UnityEngine.Transform bullet;
-	private UnityEngine.GameObject canva;
+	private UnityEngine.GameObject canvas;
 	[UnityEngine.HideInInspector]
 	public bool flagOnce = true;
 	[UnityEngine.HideInInspector]
@@ -18,17 +18,17 @@ public class Damage : UnityEngine.MonoBehaviour
 
 	private void Start ()
 	{
-		this.canva = UnityEngine.GameObject.Find("Canvas");
+		this.canvas = UnityEngine.GameObject.Find("Canvas");
 		// Keeps the starting health.
 		this.rememberHealth = this.health;
-		this.StartCoroutine(this.dame());
+		this.StartCoroutine(this.setTakenDamage());
 	}
 
 	/// <summary>
 	/// After five seconds an enemy takes on the player's bullet damage in place of the default of 5,
 	/// keeping any bullet perk bonus already added.
 	/// </summary>
-	private System.Collections.IEnumerator dame ()
+	private System.Collections.IEnumerator setTakenDamage ()
 	{
 		yield return new UnityEngine.WaitForSeconds(5.0f);
 		if (this.transform.tag == "Enemy")
@@ -48,13 +48,13 @@ public class Damage : UnityEngine.MonoBehaviour
 			UnityEngine.Object.Instantiate(this.blast, this.transform.position, this.transform.rotation);
 			if (this.transform.tag == "Player")
 			{
-				var dummy = UnityEngine.GameObject.Find("UIController");
+				var uiController = UnityEngine.GameObject.Find("UIController");
 				// A player death costs 500 from the round earnings, and an enemy kill below adds
 				// 500.
 				UnityEngine.PlayerPrefs.SetInt("gameEarning", UnityEngine.PlayerPrefs.GetInt("gameEarning") - 500);
-				if (!dummy.GetComponent<fire>().changeCam)
+				if (!uiController.GetComponent<fire>().changeCam)
                 {
-                    dummy.GetComponent<fire>().gunCam();
+                    uiController.GetComponent<fire>().gunCam();
                 }
 				// In a "sudden" race the player does not respawn: the HUD is hidden, the earnings
 				// are shown and added to TotalEarning, and the end panel appears after three
@@ -74,9 +74,9 @@ public class Damage : UnityEngine.MonoBehaviour
 					// the Canvas child order must match these indexes.
 					for (int i = 0; i < 12; i++)
                     {
-                        this.canva.transform.GetChild(i).gameObject.SetActive(false);
+                        this.canvas.transform.GetChild(i).gameObject.SetActive(false);
                     }
-                    this.canva.transform.GetChild(13).GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text = "$" + UnityEngine.PlayerPrefs.GetInt("gameEarning");
+                    this.canvas.transform.GetChild(13).GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text = "$" + UnityEngine.PlayerPrefs.GetInt("gameEarning");
                     UnityEngine.PlayerPrefs.SetInt("TotalEarning", UnityEngine.PlayerPrefs.GetInt("TotalEarning") + UnityEngine.PlayerPrefs.GetInt("gameEarning"));
                     this.StartCoroutine(this.surv());
 				}
@@ -111,7 +111,7 @@ public class Damage : UnityEngine.MonoBehaviour
 	private System.Collections.IEnumerator surv ()
 	{
 		yield return new UnityEngine.WaitForSeconds(3.0f);
-		this.canva.transform.GetChild(14).gameObject.SetActive(true);
+		this.canvas.transform.GetChild(14).gameObject.SetActive(true);
 		this.gameObject.SetActive(false);
 		UnityEngine.GameObject.Find("CanvasCamera").transform.GetChild(0).gameObject.SetActive(true);
 	}

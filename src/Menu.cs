@@ -87,9 +87,9 @@ public class Menu : MonoBehaviour {
 					hit.collider.transform.gameObject.GetComponent<SpriteRenderer>().color= Color.white;
 					if(hit.collider.transform == main.GetChild(0)) {
 						loading.gameObject.SetActive(true);
-						// The coroutine is started by name, so renaming waitttt breaks Play
-						// without a compile error.
-						StartCoroutine("waitttt");
+						// The coroutine is started by name, so renaming loadVehicleSelection breaks
+						// Play without a compile error.
+						StartCoroutine("loadVehicleSelection");
 						main.GetChild(0).GetComponent<SpriteRenderer>().color= Color.white;
 						
 
@@ -144,7 +144,7 @@ public class Menu : MonoBehaviour {
 		main.gameObject.SetActive(false);
 		StopCoroutine("waitt_RE");
 	}
-	IEnumerator waitttt(){
+	IEnumerator loadVehicleSelection(){
 		// Five seconds of loading screen give the interstitial requested in Awake time to arrive
 		// before it is shown.
 		yield return new WaitForSeconds( 5f );
