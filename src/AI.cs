@@ -47,7 +47,7 @@ public class AI : UnityEngine.MonoBehaviour
 
 	private void OnCollisionEnter (UnityEngine.Collision col)
 	{
-		if ((((col.gameObject.name == "PoliceCar1")) || (col.gameObject.name == "PoliceCar2")) || (col.gameObject.name == "PoliceCar3"))
+		if (col.gameObject.name == "PoliceCar1" || col.gameObject.name == "PoliceCar2" || col.gameObject.name == "PoliceCar3")
         {
             // The huge drag stops the police car that made contact.
             col.gameObject.GetComponent<UnityEngine.Rigidbody>().drag = 5000;

@@ -145,15 +145,15 @@ public class Damage : UnityEngine.MonoBehaviour
 
 	private void OnTriggerEnter (UnityEngine.Collider other)
 	{
-		if (this.transform.tag == "Player" && other.collider.tag == "perk")
+		if (this.transform.tag == "Player" && other.tag == "perk")
 		{
-            if (other.collider.name == "healthPerk")
+            if (other.name == "healthPerk")
 			{
 				other.gameObject.SetActive(false);
 				// Health perks add 30 with no cap, so health can go above its starting value.
 				this.health += 30;
 			}
-            else if (other.collider.name == "bulletperk")
+            else if (other.name == "bulletperk")
 			{
 				other.gameObject.SetActive(false);
 				this.bullet.GetComponent<UnityEngine.ParticleSystem>().startColor = UnityEngine.Color.red;
@@ -167,7 +167,7 @@ public class Damage : UnityEngine.MonoBehaviour
 				// Runs on UIController, so the perk still ends if the player dies first.
 				UnityEngine.GameObject.Find("UIController").GetComponent<fire>().StartCoroutine(this.endperk());
 			}
-            else if (other.collider.name == "nitrousPerk")
+            else if (other.name == "nitrousPerk")
             {
             	other.gameObject.SetActive(false);
             	this.GetComponent<VehicleParent>().boost += 0.5f;

@@ -46,13 +46,12 @@ public class EnemyAI : UnityEngine.MonoBehaviour
 		// within fireRate.
 		nextFire = Time.time + fireRate;
 
-		if(target.gameObject.activeInHierarchy)
+		if(target.activeInHierarchy)
 		{
-			guns[0].transform.LookAt(target.transform.position);
+			guns[0].LookAt(target.transform.position);
 		}
 
-		Transform clone;
-		clone = Instantiate(bullet, guns[0].transform.GetChild(0).GetChild(0).position, guns[0].transform.GetChild(0).GetChild(0).rotation) as Transform;
+		Transform clone = Instantiate(bullet, guns[0].GetChild(0).GetChild(0).position, guns[0].GetChild(0).GetChild(0).rotation) as Transform;
 		// Clears any spin the prefab starts with, so the projectile keeps the gun's facing.
 		clone.rigidbody.angularVelocity = Vector3.zero;
 
@@ -67,12 +66,11 @@ public class EnemyAI : UnityEngine.MonoBehaviour
 			// launcher.
 			if(transform.GetChild(2).GetComponent<chkRange>().inRange)
 			{
-				if(target.gameObject.activeInHierarchy)
+				if(target.activeInHierarchy)
 				{
 					transform.GetChild(0).GetChild(0).LookAt(target.transform.position);
 				}
-				Transform clone;
-				clone = Instantiate(rocket, transform.GetChild(0).GetChild(0).position, transform.GetChild(0).GetChild(0).rotation) as Transform;
+				Transform clone = Instantiate(rocket, transform.GetChild(0).GetChild(0).position, transform.GetChild(0).GetChild(0).rotation) as Transform;
 				clone.rigidbody.angularVelocity = Vector3.zero;
 			}
 			// Reschedules itself whether or not the target was in range.

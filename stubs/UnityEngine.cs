@@ -139,7 +139,6 @@ namespace UnityEngine
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public Camera camera => GetComponent<Camera>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
-		public Collider collider => GetComponent<Collider>();
 		public T GetComponent<T> () => gameObject.GetComponent<T>();
 	}
 
