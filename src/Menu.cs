@@ -84,7 +84,7 @@ public class Menu : MonoBehaviour {
 				if(Input.GetTouch(Check).phase == TouchPhase.Ended || Input.GetTouch(Check).phase == TouchPhase.Canceled){
 					// Any hit object is undimmed on release, so a SpriteRenderer is expected on
 					// every collider the ray can reach, not only on the listed buttons.
-					hit.collider.transform.gameObject.GetComponent<SpriteRenderer>().color= Color.white;
+					hit.collider.GetComponent<SpriteRenderer>().color= Color.white;
 					if(hit.collider.transform == main.GetChild(0)) {
 						loading.gameObject.SetActive(true);
 						// The coroutine is started by name, so renaming loadVehicleSelection breaks
